@@ -324,6 +324,11 @@ namespace FileNumerator
 		{
 			try
 			{
+				if (InvokeRequired)
+				{
+					BeginInvoke(new Action<Exception>(TraceException), ex);
+					return;
+				}
 				string message = string.Format("{0}{1}\n\t{2}", Environment.NewLine, ex.Message, ex.StackTrace);
 				Console.Write(message);
 				rtfDetails.AppendText(message );
@@ -438,6 +443,11 @@ namespace FileNumerator
 		{
 			try
 			{
+				if (InvokeRequired)
+				{
+					BeginInvoke(new MethodInvoker(SetView));
+					return;
+				}
 				bool dataOk = false;
 				string sourcepath = txtQuelle.Text;
 				string targetpath = txtZiel.Text;
@@ -469,6 +479,11 @@ namespace FileNumerator
 		{
 			try
 			{
+				if (InvokeRequired)
+				{
+					BeginInvoke(new Action<string>(ShowText), message);
+					return;
+				}
 				Console.Write(message);
 				rtfDetails.AppendText("\n"+ message );
 				rtfDetails.SelectionStart = rtfDetails.Text.Length;
@@ -563,7 +578,7 @@ namespace FileNumerator
 					if (m_Cancel)
 						break;
 
-					string dirname = dir.Substring(dir.LastIndexOf("\\") + 1);
+					string dirname = System.IO.Path.GetFileName(dir);
 
 					string targetdir = System.IO.Path.Combine(targetpath, dirname);
 				
@@ -594,7 +609,7 @@ namespace FileNumerator
 			{
 				m_Running = true;
 				SetView();
-				rtfDetails.Clear();
+				BeginInvoke(new MethodInvoker(rtfDetails.Clear));
 
 				string sourcepath	= txtQuelle.Text;
 				string targetpath	= txtZiel.Text;
@@ -620,7 +635,7 @@ namespace FileNumerator
 					message = string.Format("'{0}' Dateien würden nach\n '{1}'\nkopiert und umbennant", processed, targetpath);
 				}
 				ShowText(message);
-				MessageBox.Show(message);
+				BeginInvoke(new Func<string, DialogResult>(MessageBox.Show), message);
 			}
 			catch(Exception ex)
 			{
