@@ -539,10 +539,10 @@ namespace FileNumerator
 			try
 			{
 				#region copy files from directory
-				string[] d	= Directory.GetDirectories(sourcepath);
-				string[] f	= Directory.GetFiles(sourcepath);
+				string[] directories	= Directory.GetDirectories(sourcepath);
+				string[] files			= Directory.GetFiles(sourcepath);
 
-				foreach(string filepath in f)
+				foreach(string filepath in files)
 				{
 					if (m_Cancel)
 						break;
@@ -573,7 +573,7 @@ namespace FileNumerator
 				#endregion
 
 				#region files recursive
-				foreach(string dir in d)
+				foreach(string dir in directories)
 				{
 					if (m_Cancel)
 						break;
