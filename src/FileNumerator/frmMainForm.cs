@@ -452,7 +452,6 @@ namespace FileNumerator
 				string sourcepath = txtQuelle.Text;
 				string targetpath = txtZiel.Text;
 				string filename = txtDateiName.Text;
-				int num = (int)nudNumerierung.Value;
 
 				dataOk = sourcepath.Length > 0 && targetpath.Length > 0 && filename.Length > 0;
 
